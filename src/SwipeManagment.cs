@@ -229,7 +229,7 @@ namespace ProjectAddin
 
 
             int newPos = lX - offset;
-            int rest = offset% ModVal;
+            int rest = Math.Abs(offset% ModVal);
             int pos = 0;
             // A remainder over half a page rounds away from the start. Otherwise it rounds toward
             // the direction of the gesture.
@@ -280,6 +280,8 @@ namespace ProjectAddin
         {
             if (currentPic != null )
             {
+                // A macro during a running animation replaces it, so the old timer is stopped.
+                t.Dispose();
                 t = new System.Timers.Timer();
                 t.Interval = (double)InterValTime;
                 t.Elapsed += t_Elapsed;
@@ -306,7 +308,8 @@ namespace ProjectAddin
 
                 // Integer division can leave a remainder in the steps, so the last tick sets the
                 // exact target.
-                currentPic.SetZoomAndPos(0, 0, 0, 0, 0, SwipeEnd, 0, 2);
+                if (currentPic != null )
+                    currentPic.SetZoomAndPos(0, 0, 0, 0, 0, SwipeEnd, 0, 2);
                 System.Diagnostics.Debug.Print(GlobalPos.ToString());
                 System.Diagnostics.Debug.Print(SwipeEnd.ToString());
                GlobalPos = SwipeEnd ;

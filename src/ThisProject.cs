@@ -141,8 +141,10 @@ namespace ProjectAddin
             {
                 this.DynPictures().Item("BASAnimation").BringToTop();
                 // The offsets of 140 and 26 shift the animation screen away from the element's
-                // left and top edges. Width and height are copied from the element.
-                this.DynPictures().Item("BASAnimation").Move(lastElement.Left + 140, lastElement.Top +26, lastElement.Right - lastElement.Left, lastElement.Bottom - lastElement.Top);
+                // left and top edges. Width and height are copied from the element. Before any
+                // element was pressed, the animation screen stays where it is.
+                if (lastElement != null)
+                    this.DynPictures().Item("BASAnimation").Move(lastElement.Left + 140, lastElement.Top +26, lastElement.Right - lastElement.Left, lastElement.Bottom - lastElement.Top);
                 System.Diagnostics.Debug.Print(obDynPicture.Left + " " + obDynPicture.Top );
                 this.DynPictures().Item("BASAnimation").Hide = true;
                 // The opened dialog is raised again after the animation screen, so it stays in

@@ -62,6 +62,15 @@ namespace ProjectAddin.Tests
             Assert.Equal(1.0 + position / 520, xvar.Value);
         }
 
+        private void AwaitPage(int page)
+        {
+            int position = (page - 1) * 520;
+            Stopwatch waited = Stopwatch.StartNew();
+            while (!(ribbon.ScrollX == position && Equals(xvar.Value, (double)page)) && waited.Elapsed.TotalSeconds < 10)
+                Thread.Sleep(10);
+            AssertPage(position);
+        }
+
         [Fact]
         public void HostStartsAndStopsTheAddIn()
         {
@@ -85,6 +94,13 @@ namespace ProjectAddin.Tests
         public void DialogPlacesAnimationBesideLastPressedElement()
         {
             project.Pictures.OpenPicture("BASAnimation");
+            // Before any element was pressed, the dialog still comes in front of the hidden,
+            // unmoved animation screen.
+            project.Pictures.OpenPicture("BASLogin");
+            Assert.Equal(new[] { "BASLogin", "BASAnimation" }, project.Pictures.FrontToBack.Select(p => p.Name));
+            Assert.Equal(new[] { 0, 0, 50, 50 }, new[] { animation.Left, animation.Top, animation.Width, animation.Height });
+            Assert.True(animation.Hide);
+            project.Pictures.ClosePicture("BASLogin");
             project.Pictures.OpenPicture(Ribbon);
             project.Pictures.RaisePointerDown(Ribbon, button, true, false, 150, 60);
             // A press on the background keeps the element pressed before.
@@ -116,10 +132,11 @@ namespace ProjectAddin.Tests
         [InlineData(300, 600, 520)]
         [InlineData(300, 400, 1040)]
         [InlineData(600, 100, 1560)]
+        [InlineData(400, 300, 1040)]
         public void TouchSwipeSnapsRibbonToPage(int beginX, int endX, int position)
         {
             project.Pictures.OpenPicture(Ribbon);
-            project.Pictures.RaisePointerDown(Ribbon, null, true, false, 1100, 0);
+            project.Pictures.RaisePointerDown(Ribbon, null, true, false, 1040, 0);
             Swipe(Ribbon, beginX, endX);
             AssertPage(position);
         }
@@ -131,14 +148,18 @@ namespace ProjectAddin.Tests
             for (int page = 5; page >= 1; page--)
             {
                 typeof(ThisProject).GetMethod("Macro_SwipePos" + page).Invoke(addIn, null);
-                int position = (page - 1) * 520;
-                Stopwatch waited = Stopwatch.StartNew();
-                while (!(ribbon.ScrollX == position && Equals(xvar.Value, (double)page)) && waited.Elapsed.TotalSeconds < 10)
-                    Thread.Sleep(10);
-                AssertPage(position);
+                AwaitPage(page);
             }
             // The first macro went from 0 to 2080 in ten steps.
             Assert.Equal(Enumerable.Range(1, 10).Select(step => step * 208), ribbon.ScrollHistory.Take(10));
+            // A macro run during another's animation replaces it, and a later drag stays.
+            addIn.Macro_SwipePos5();
+            addIn.Macro_SwipePos2();
+            AwaitPage(2);
+            Thread.Sleep(100);
+            Drag(Ribbon, true, 1400, 1100);
+            Thread.Sleep(100);
+            AssertPage(1560);
         }
 
         [Fact]
