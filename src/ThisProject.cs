@@ -155,26 +155,26 @@ namespace ProjectAddin
             {
                 // A new manager is created every time the ribbon screen opens. Any swipe position
                 // stored in the earlier manager is lost.
-                swMangament = new SwipeManagment(this, SwipePicture,SwipeXVAR,swipeWidth);
+                swipeManagment = new SwipeManagment(this, SwipePicture,SwipeXVAR,swipeWidth);
             }
         }
         private void zDynPictures_Close(IDynPicture obDynPicture)
         {
         }
-        private SwipeManagment swMangament;
+        private SwipeManagment swipeManagment;
         private void zDynPictures_PictureGesture(IDynPicture obDynPicture, object interactionContextOutput)
         {
             // Pointer and gesture events can arrive before the ribbon screen has ever opened, so
             // every forwarder checks for a manager first.
-            if (swMangament != null)
+            if (swipeManagment != null)
             {
-                swMangament.PictureGesture(obDynPicture,interactionContextOutput);
+                swipeManagment.PictureGesture(obDynPicture,interactionContextOutput);
             }
         }
         private void zDynPictures_PointerUp(IDynPicture obDynPicture, IElement obElement, object vPointerId, bool bIsCanceled, bool bInRange, bool bInContact, bool bPrimary, bool bFirstButton, bool bSecondButton, bool bThirdButton, bool bFourthButton, bool bFifthButton, int lX, int lY)
         {
-            if (swMangament != null) { 
-                swMangament.PointerUp(obDynPicture ,obElement ,bFirstButton ,bSecondButton ,lX );
+            if (swipeManagment != null) { 
+                swipeManagment.PointerUp(obDynPicture ,obElement ,bFirstButton ,bSecondButton ,lX );
             }
         }
 
@@ -193,10 +193,10 @@ namespace ProjectAddin
             if (obElement != null)
                 lastElement = obElement;
 
-            if (swMangament != null)
+            if (swipeManagment != null)
             {
               
-                swMangament.PointerDown(obDynPicture,obElement,bFirstButton,bSecondButton ,lX );
+                swipeManagment.PointerDown(obDynPicture,obElement,bFirstButton,bSecondButton ,lX );
             }
         }
 
@@ -220,32 +220,32 @@ namespace ProjectAddin
         /// </summary>
         public void Macro_SwipePos1()
         {
-            if (swMangament != null)
-                swMangament.AnimateSwipe(0);
+            if (swipeManagment != null)
+                swipeManagment.AnimateSwipe(0);
         }
 
         public void Macro_SwipePos2()
         {
-            if (swMangament != null)
-                swMangament.AnimateSwipe(swipeWidth);
+            if (swipeManagment != null)
+                swipeManagment.AnimateSwipe(swipeWidth);
         }
 
         public void Macro_SwipePos3()
         {
-            if (swMangament != null)
-                swMangament.AnimateSwipe(2 * swipeWidth);
+            if (swipeManagment != null)
+                swipeManagment.AnimateSwipe(2 * swipeWidth);
         }
 
         public void Macro_SwipePos4()
         {
-            if (swMangament != null)
-                swMangament.AnimateSwipe(3 * swipeWidth);
+            if (swipeManagment != null)
+                swipeManagment.AnimateSwipe(3 * swipeWidth);
         }
 
         public void Macro_SwipePos5()
         {
-            if (swMangament != null)
-                swMangament.AnimateSwipe(4 * swipeWidth);
+            if (swipeManagment != null)
+                swipeManagment.AnimateSwipe(4 * swipeWidth);
         }
 
         private void InternalStartup()
