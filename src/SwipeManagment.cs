@@ -162,14 +162,14 @@ namespace ProjectAddin
         }
 
 
-        public void PictureGesture(zenOn.IDynPicture obDynPicture, object intercationContext)
+        public void PictureGesture(zenOn.IDynPicture obDynPicture, object interactionContext)
         {
             if (obDynPicture.Name == pictureName)
             {
 
                 // The gesture data is read as an array: index 1 holds the interaction flags and
                 // index 3 the horizontal coordinate.
-                object[] context = (object[])intercationContext;
+                object[] context = (object[])interactionContext;
                 try
                 {
                     if (Convert.ToUInt32(context[1]) == Convert.ToUInt32(InteractionFlags.BEGIN ))
