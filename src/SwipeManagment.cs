@@ -61,7 +61,7 @@ namespace ProjectAddin
         int InterValTime = 10;
         int end;
         int start;
-        bool left;
+        bool secondButtonDrag;
         int lifeTime;
         int stepSize;
   
@@ -128,7 +128,7 @@ namespace ProjectAddin
                     start = GetCursorPosition().X;
                  
                    
-                    left = true;
+                    secondButtonDrag = true;
                 }
                 // Kept so a touch gesture, which has no position of its own, can use the last
                 // pressed position as its base.
@@ -144,7 +144,7 @@ namespace ProjectAddin
                 end = GetCursorPosition().X;
                 // Snapping happens only when a drag started with the second button and that button
                 // has now been released.
-                if (bSecondButton == false && left)
+                if (bSecondButton == false && secondButtonDrag)
                 {
                     int EndPos = calculateEndPosition(end - start, lX);
                     
@@ -155,7 +155,7 @@ namespace ProjectAddin
 
                 // The drag state is cleared on every release on this screen, so a later release
                 // cannot reuse an old start point.
-                left = false;
+                secondButtonDrag = false;
                 start = 0;
                 end = 0;
             }
