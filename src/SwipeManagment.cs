@@ -194,8 +194,6 @@ namespace ProjectAddin
         {
            
       
-            int newPos = lX + offset;
-            int rest = newPos % ModVal;
             int pos = 0;
             // A drag longer than half a page moves one whole page. For example, lX 1100 with
             // offset 300 gives 520, while offset 100 keeps floor(1100/520)*520, which is 1040.
