@@ -202,7 +202,7 @@ namespace ProjectAddin
                 if (offset > 0)
                     lX = lX - ModVal;
          
-                pos = ModVal * (int)Math.Ceiling((double)lX / (double)ModVal);
+                pos = ModVal * (int)Math.Ceiling((double)lX / ModVal);
                 if (offset > 0)
                     pos = pos - ModVal;
        
@@ -213,7 +213,7 @@ namespace ProjectAddin
             {
                
                 
-                pos = ModVal * (int)Math.Floor((double)lX / (double)ModVal);
+                pos = ModVal * (int)Math.Floor((double)lX / ModVal);
 
             }
           
@@ -235,11 +235,11 @@ namespace ProjectAddin
             {
                 if (offset > 0)
                 {
-                    pos = ModVal * (int)Math.Floor((double)newPos / (double)ModVal);
+                    pos = ModVal * (int)Math.Floor((double)newPos / ModVal);
                 }
                 else
                 {
-                    pos = ModVal * (int)Math.Ceiling((double)newPos / (double)ModVal);
+                    pos = ModVal * (int)Math.Ceiling((double)newPos / ModVal);
                 }
 
 
@@ -249,11 +249,11 @@ namespace ProjectAddin
             {
                 if (offset > 0)
                 {
-                    pos = ModVal * (int)Math.Ceiling((double)newPos / (double)ModVal);
+                    pos = ModVal * (int)Math.Ceiling((double)newPos / ModVal);
                 }
                 else
                 {
-                    pos = ModVal * (int)Math.Floor((double)newPos / (double)ModVal);
+                    pos = ModVal * (int)Math.Floor((double)newPos / ModVal);
                 }
 
 
@@ -281,7 +281,7 @@ namespace ProjectAddin
                 // A macro during a running animation replaces it, so the old timer is stopped.
                 t.Dispose();
                 t = new System.Timers.Timer();
-                t.Interval = (double)InterValTime;
+                t.Interval = InterValTime;
                 t.Elapsed += t_Elapsed;
                  lifeTime = 10;
               
